@@ -1,0 +1,8 @@
+/*
+ * Declares an empty MonoBehaviour with no fields or methods.
+ */
+using UnityEngine;
+
+public class CoinEffect : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+namespace FENLEVIA.BoomThrow.Base
+{
+    public interface ISectionBackable
+    {
+        void OnPressedBack();
+    }
+}

@@ -1,0 +1,9 @@
+using FENLEVIA.BoomThrow.UI;
+
+namespace FENLEVIA.BoomThrow.Base
+{
+    public interface ITitleEditablePopup
+    {
+        void SetTitle(PopupType popupType);
+    }
+}

@@ -1,0 +1,8 @@
+namespace FENLEVIA.BoomThrow.Base
+{
+    public enum PopupShowType
+    {
+        Common,
+        ScaleUp
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections;
+
+namespace FENLEVIA.BoomThrow.Base
+{
+    public class SectionBase : CanvasRootObject
+    {
+        public bool IsShown { get; protected set; }
+
+        public virtual void PreInit()
+        {
+            SetActiveCanvasGroup(false);
+        }
+
+        public virtual IEnumerator ShowSection()
+        {
+            SetActiveCanvasGroup(true, 0.1f);
+            IsShown = true;
+            yield break;
+        }
+
+        public virtual void HideSection(float time = 0.1f)
+        {
+            SetActiveCanvasGroup(false, time);
+
+            IsShown = false;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENLEVIA.BoomThrow.Ingame
+{
+    public enum EventEnum
+    {
+        SucessBoom,
+        DestoryBoom,
+        FailBoom
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENLEVIA.BoomThrow.Ingame
+{
+    public enum PhraseType
+    {
+        Cong,
+        Plus,
+        ComboReward
+    }
+}

@@ -1,0 +1,7 @@
+namespace FENLEVIA.BoomThrow
+{
+    public interface MPPreInit
+    {
+        void PreInit();
+    }
+}

@@ -1,0 +1,7 @@
+namespace FENLEVIA.BoomThrow
+{
+    public interface MPRelease
+    {
+        void Release();
+    }
+}

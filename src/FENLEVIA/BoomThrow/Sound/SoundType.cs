@@ -1,0 +1,8 @@
+namespace FENLEVIA.BoomThrow.Sound
+{
+    public enum SoundType
+    {
+        Bgm,
+        SFX
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENLEVIA.BoomThrow.UI
+{
+    public enum GoodsChangeType
+    {
+        CountUp = 0,
+        OncePunchScale = 1,
+        Once = 2
+    }
+}

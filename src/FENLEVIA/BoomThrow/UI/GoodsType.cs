@@ -1,0 +1,7 @@
+namespace FENLEVIA.BoomThrow.UI
+{
+    public enum GoodsType
+    {
+        Coin = 0
+    }
+}

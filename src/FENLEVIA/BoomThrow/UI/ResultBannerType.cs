@@ -1,0 +1,9 @@
+namespace FENLEVIA.BoomThrow.UI
+{
+    public enum ResultBannerType
+    {
+        AdFreeCoin,
+        MpFreeCoin,
+        GetNewBoom
+    }
+}

@@ -1,0 +1,11 @@
+namespace FENLEVIA.BoomThrow.UI
+{
+    public enum SceneType
+    {
+        None,
+        Title,
+        InGame,
+        BoomStore,
+        Store
+    }
+}

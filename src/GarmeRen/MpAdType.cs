@@ -1,0 +1,9 @@
+namespace GarmeRen
+{
+    public enum MpAdType
+    {
+        banner,
+        interstitial,
+        bannericon
+    }
+}

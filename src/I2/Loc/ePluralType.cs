@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace I2.Loc
+{
+	public enum ePluralType
+	{
+		Zero,
+		One,
+		Two,
+		Few,
+		Many,
+		Plural
+	}
+}

@@ -1,0 +1,9 @@
+namespace frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter
+{
+	public enum ItemCountChangeMode
+	{
+		RESET,
+		INSERT,
+		REMOVE
+	}
+}
