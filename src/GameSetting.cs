@@ -1,5 +1,6 @@
 using UnityEngine;
 using Sirenix.OdinInspector;
+using FENLEVIA.BoomThrow.Ingame;
 
 [System.Serializable]
 public class TotalStageDifficultyInfo

@@ -9,7 +9,6 @@ using System;
 using FENLEVIA;
 using FENLEVIA.BoomThrow;
 using FENLEVIA.BoomThrow.Native;
-using FENLEVIA.BoomThrow.Util;
 using FENLEVIA.Util;
 using UnityEngine;
 using UnityEngine.UI;

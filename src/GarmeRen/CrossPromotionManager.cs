@@ -6,22 +6,6 @@ using UnityEngine;
 
 namespace GarmeRen
 {
-    public class BannerModel
-    {
-        public Sprite appIcon;
-        public Sprite bannerBG;
-        public string andLink;
-        public string iosLink;
-
-        public bool IsAllDownloadDone()
-        {
-            if (appIcon == null || bannerBG == null || andLink == null || iosLink == null)
-                return false;
-
-            return true;
-        }
-    }
-
     public class IntersitialModel
     {
         public Sprite btn_close;
@@ -35,22 +19,6 @@ namespace GarmeRen
             if (btn_play == null || btn_close == null || content == null || andLink == null ||
                 iosLink == null)
                 return false;
-            return true;
-        }
-    }
-
-    public class BannerIconModel
-    {
-        public Sprite appIcon;
-        public string appName;
-        public string andLink;
-        public string iosLink;
-
-        public bool IsAllDownloadDone()
-        {
-            if (appIcon == null || appName == null || andLink == null || iosLink == null)
-                return false;
-
             return true;
         }
     }

@@ -3,6 +3,7 @@ namespace FENLEVIA.BoomThrow.Base
     public enum PopupShowType
     {
         Common,
+        Punch,
         ScaleUp
     }
 }

@@ -3,7 +3,6 @@ using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using FENLEVIA.BoomThrow.Data;
-using FENLEVIA.Extensions;
 using FENLEVIA.BoomThrow.Extensions;
 
 namespace FENLEVIA.BoomThrow.Ingame

@@ -1,4 +1,3 @@
-using FENLEVIA.Extensions;
 using FENLEVIA.Util;
 using FENLEVIA.BoomThrow.Data;
 using System;

@@ -50,7 +50,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             // Throwing stays blocked while the motor turns to 295 degrees, so the player cannot
             // act before the overlay appears.
             _motor.SetIsCanThrow(false); // 던질 수 없게 막는다.
-            yield return _motor.WaitforAngle(295f); // 일정 각도 올 때까지 대기
+            yield return _motor.WaitforAngle(295f, 5f); // 일정 각도 올 때까지 대기
             _motor.PauseMotor();
             _circleMaskTransform.localPosition = new Vector2(450, 190);
             ShowupTutoDimming(true);

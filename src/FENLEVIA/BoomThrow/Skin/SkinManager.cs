@@ -28,7 +28,7 @@ namespace FENLEVIA.BoomThrow.Skin
             isInit = true;
         }
 
-        public Color GetCurrSkinColor(SkinType skinType)
+        public Color GetCurrSkinColor(FENLEVIA.SkinType skinType)
         {
             return _gameSkins[_currSkinIdx].skinDic[skinType];
         }
@@ -89,7 +89,7 @@ namespace FENLEVIA.BoomThrow.Skin
 
             switch (skinObject.skinType)
             {
-                case SkinType.Background:
+                case FENLEVIA.SkinType.Background:
                     colors[0] = currGameSkin.bgTopColor;
                     colors[1] = currGameSkin.bgBottomColor;
                     break;

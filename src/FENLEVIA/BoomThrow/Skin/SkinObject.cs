@@ -17,7 +17,7 @@ namespace FENLEVIA.BoomThrow.Skin
 
     public abstract class SkinObject : MonoBehaviour
     {
-        public SkinType skinType;
+        public FENLEVIA.SkinType skinType;
 
         private bool isAdded = false;
 

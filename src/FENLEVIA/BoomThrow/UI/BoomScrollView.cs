@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using FENLEVIA.Util;
 using FENLEVIA.BoomThrow.Data;
-using frame8.ScrollRectItemsAdapter.Combined.Demo01;
 
 namespace FENLEVIA.BoomThrow.UI
 {

@@ -13,7 +13,6 @@ using FENLEVIA.BoomThrow.Data;
 using FENLEVIA.BoomThrow.Ingame;
 using FENLEVIA.BoomThrow.Native;
 using FENLEVIA.BoomThrow.Sound;
-using FENLEVIA.BoomThrow.Util;
 using FENLEVIA.Util;
 using UnityEngine;
 

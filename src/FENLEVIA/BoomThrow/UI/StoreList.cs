@@ -9,7 +9,6 @@
 using System.Collections;
 using FENLEVIA.BoomThrow.Data;
 using FENLEVIA.BoomThrow.Native;
-using FENLEVIA.BoomThrow.Util;
 using FENLEVIA.Native;
 using FENLEVIA.Util;
 using UnityEngine;

@@ -14,7 +14,6 @@ using FENLEVIA.BoomThrow.Extensions;
 using FENLEVIA.BoomThrow.Ingame;
 using FENLEVIA.BoomThrow.Native;
 using FENLEVIA.BoomThrow.Sound;
-using FENLEVIA.BoomThrow.Util;
 using FENLEVIA.Native;
 using FENLEVIA.Util;
 using UnityEngine;

@@ -3,8 +3,9 @@ using UnityEngine.UI;
 using DG.Tweening;
 using FENLEVIA.BoomThrow.UI;
 using FENLEVIA.Util;
+using NewCrossPromotion.Util;
 
-namespace GarmeRen
+namespace NewCrossPromotion
 {
     public class CrossIntersitial : MonoBehaviour
     {
@@ -13,12 +14,12 @@ namespace GarmeRen
         [SerializeField] private Image playImg;
         [SerializeField] private DOTweenAnimation playAni;
 
-        private IntersitialModel curInterModel;
+        private InterModel curInterModel;
         protected bool canShow;
 
-        public void BindResources(IntersitialModel newInterModel, bool showImmediately)
+        public void BindResources(InterModel newInterModel, bool showImmediately)
         {
-            if (newInterModel == null || !newInterModel.IsAllDownloadDone())
+            if (newInterModel == null || !newInterModel.IsDownDone())
             {
                 Debug.Log("[CP] INTER MODEL CAN'T BIND!!");
                 return;
@@ -26,9 +27,10 @@ namespace GarmeRen
 
             curInterModel = newInterModel;
 
-            AttachAndSetNative(closeImg, curInterModel.btn_close);
+            AttachAndSetNative(closeImg, NewCrossPromotionUtil.GetBtnCloseSprite());
             AttachAndSetNative(contentImg, curInterModel.content);
-            AttachAndSetNative(playImg, curInterModel.btn_play);
+            ColorUtility.TryParseHtmlString(curInterModel.playColorCode.Trim(), out var playColor);
+            playImg.color = playColor;
 
             canShow = true;
 
@@ -48,9 +50,6 @@ namespace GarmeRen
             if (!canShow)
                 return;
 
-            if (Singleton<GameSceneManager>.Instance.CurrSceneType == SceneType.Title)
-                Singleton<BackKeyManager>.Instance.isEnable = false;
-
             gameObject.SetActive(true);
             playAni.DOPlay();
         }
@@ -59,9 +58,8 @@ namespace GarmeRen
         {
             Singleton<BackKeyManager>.Instance.isEnable = true;
 
-            Destroy(curInterModel.btn_play);
             Destroy(curInterModel.content);
-            Singleton<CrossPromotionManager_new>.Instance.Release();
+            Pattern.Singleton<NewCrossPromotionManager>.Instance.ReleaseAssets(CrossPromoType.inter);
             DestroyImmediate(gameObject);
         }
 

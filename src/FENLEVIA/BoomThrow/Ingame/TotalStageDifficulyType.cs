@@ -1,0 +1,8 @@
+namespace FENLEVIA.BoomThrow.Ingame
+{
+    public enum TotalStageDifficulyType
+    {
+        MotorSpeedAdd,
+        TargetScale
+    }
+}
