@@ -193,17 +193,23 @@ namespace Player
             }
         }
 
-        // Prints the visible interface: each shown panel, text, picture and button, indented under its parent.
+        // Prints the visible interface: each shown panel that holds something, and its texts, pictures and
+        // buttons, indented under their parents.
         private void PrintScreen(Transform t, int depth, float alpha)
         {
-            if (!t.gameObject.activeInHierarchy)
+            var lines = new List<string>();
+            CollectScreen(t, 0, alpha, lines);
+            foreach (var line in lines)
             {
-                return;
+                _out.WriteLine(line);
             }
+        }
 
+        private static void CollectScreen(Transform t, int depth, float alpha, List<string> lines)
+        {
             var group = t.GetComponent<CanvasGroup>();
             alpha *= group != null ? group.alpha : 1f;
-            if (alpha <= 0f)
+            if (!t.gameObject.activeInHierarchy || alpha <= 0f)
             {
                 return;
             }
@@ -249,24 +255,46 @@ namespace Player
                 parts.Add(button.interactable ? " (button)" : " (disabled)");
             }
 
-            var isPanel = group != null || t.GetComponent<Canvas>() != null;
-            if (parts.Count > 0 || isPanel)
-            {
-                _out.WriteLine(new string(' ', depth * 2) + t.name + string.Concat(parts));
-                depth++;
-            }
-
+            var line = new string(' ', depth * 2) + t.name + string.Concat(parts);
+            var start = lines.Count;
+            lines.Add(line);
             foreach (Transform child in t)
             {
-                PrintScreen(child, depth, alpha);
+                CollectScreen(child, depth + 1, alpha, lines);
+            }
+
+            // A panel with nothing to show inside is left out, and so is a bare container, whose children move up.
+            if (parts.Count == 0)
+            {
+                lines.RemoveAt(start);
+                if (lines.Count == start)
+                {
+                    return;
+                }
+
+                if (group == null && t.GetComponent<Canvas>() == null)
+                {
+                    for (var i = start; i < lines.Count; i++)
+                    {
+                        lines[i] = lines[i].Substring(2);
+                    }
+                }
+                else
+                {
+                    lines.Insert(start, line);
+                }
             }
         }
 
         private void PrintSprite(SpriteRenderer renderer)
         {
             var t = renderer.transform;
-            var size = renderer.size != Vector2.zero ? renderer.size : (Vector2)renderer.sprite.bounds.size;
-            size = Vector2.Scale(size, t.lossyScale);
+            var size = Vector2.Scale(renderer.size, t.lossyScale);
+            if (size.x == 0f || size.y == 0f || renderer.color.a <= 0f)
+            {
+                return;
+            }
+
             _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} [{1}] at ({2:0.00}, {3:0.00}) size ({4:0.00}, {5:0.00}) rot {6:0}",
                 t.name, t.gameObject.tag, t.position.x, t.position.y, size.x, size.y, t.eulerAngles.z));
         }

@@ -1,6 +1,11 @@
 // Starts the player's scene on a fresh data folder, the way a user starts the game, and keeps what it prints.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using FENLEVIA.BoomThrow.Data;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +13,8 @@ using Xunit;
 
 namespace Tests
 {
+    public record Thing(string Name, string Tag, float X, float Y, float Width, float Height, float Rotation);
+
     public class Game
     {
         private readonly StringWriter _output = new StringWriter();
@@ -20,9 +27,9 @@ namespace Tests
         {
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("STUB_PERSISTENT_DATA_PATH", DataPath);
-            UnityEngine.Random.InitState(1);
             Player = new Player.Player(_output);
             Player.Start();
+            UnityEngine.Random.InitState(1);
         }
 
         // Runs the commands and returns what they printed.
@@ -35,6 +42,49 @@ namespace Tests
             }
 
             return _output.ToString();
+        }
+
+        // The visible sprites, as the world command prints them.
+        public List<Thing> World()
+        {
+            var things = new List<Thing>();
+            foreach (Match m in Regex.Matches(Run("world"), @"^(.+) \[(.*)\] at \((\S+), (\S+)\) size \((\S+), (\S+)\) rot (\S+)$", RegexOptions.Multiline))
+            {
+                float F(int i) => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
+                things.Add(new Thing(m.Groups[1].Value, m.Groups[2].Value, F(3), F(4), F(5), F(6), F(7)));
+            }
+
+            return things;
+        }
+
+        public List<Thing> Holes() => World().Where(t => t.Tag == "Hole").ToList();
+
+        // Starts a game from the Title scene; with the tutorial already played it goes straight to stage 1.
+        public void StartGame(bool tutorialPlayed = true)
+        {
+            GameDataManager.Instance.userInfo.isPlayedTutorial = tutorialPlayed;
+            Run("click Start", "wait 3");
+        }
+
+        public void ThrowAt(Thing thing) => ThrowAt(thing.X, thing.Y);
+
+        // Waits, a frame at a time, until the motor's stick points at the given spot, then taps and lets the bomb fly.
+        public void ThrowAt(float x, float y)
+        {
+            var target = Math.Atan2(-x, y) * 180 / Math.PI;
+            for (var frame = 0; frame < 600; frame++)
+            {
+                var stick = World().First(t => t.Name == "StickSprite");
+                if (Math.Abs(((stick.Rotation - target) % 360 + 540) % 360 - 180) < 2)
+                {
+                    Run("tap", "wait 1");
+                    return;
+                }
+
+                Run("wait 0.0167");
+            }
+
+            throw new Exception("The motor never pointed at " + x + ", " + y);
         }
     }
 }
