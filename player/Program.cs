@@ -182,7 +182,7 @@ namespace Player
             }
 
             var selectable = t.GetComponent<Selectable>();
-            if (t.name == name && selectable != null && selectable.interactable)
+            if (t.name.Replace("(Clone)", "") == name && selectable != null && selectable.interactable)
             {
                 found.Add(t.gameObject);
             }
@@ -255,7 +255,7 @@ namespace Player
                 parts.Add(button.interactable ? " (button)" : " (disabled)");
             }
 
-            var line = new string(' ', depth * 2) + t.name + string.Concat(parts);
+            var line = new string(' ', depth * 2) + t.name.Replace("(Clone)", "") + string.Concat(parts);
             var start = lines.Count;
             lines.Add(line);
             foreach (Transform child in t)

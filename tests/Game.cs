@@ -4,8 +4,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using FENLEVIA;
 using FENLEVIA.BoomThrow.Data;
+using FENLEVIA.Native;
 using UnityEngine;
 using Xunit;
 
@@ -27,9 +30,25 @@ namespace Tests
         {
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("STUB_PERSISTENT_DATA_PATH", DataPath);
+            ResetStatics();
+            Console.SetOut(_output);
             Player = new Player.Player(_output);
             Player.Start();
             UnityEngine.Random.InitState(1);
+        }
+
+        // A new process would start the game's static values afresh: the same is done here before each start.
+        private static void ResetStatics()
+        {
+            GlobalValue.newBoomId = 0;
+            GlobalValue.isImmediatelyGetBoom = false;
+            GlobalValue.currInterCount = 0;
+            GlobalValue.isGoResult = false;
+            GlobalValue.coinRewardInResultBanner = false;
+            foreach (var field in new[] { "storeController", "extensionProvider" })
+            {
+                typeof(BillingManager).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            }
         }
 
         // Runs the commands and returns what they printed.
@@ -67,6 +86,15 @@ namespace Tests
         }
 
         public void ThrowAt(Thing thing) => ThrowAt(thing.X, thing.Y);
+
+        // Throws the bomb at a stretch of wall away from every hole.
+        public void ThrowAtWall()
+        {
+            var holes = Holes();
+            var wall = new[] { new Vector2(0, -7), new Vector2(0, 7), new Vector2(-4.6f, 0), new Vector2(4.6f, 0) }
+                .First(p => holes.All(h => Vector2.Distance(p, new Vector2(h.X, h.Y)) > 2.5f));
+            ThrowAt(wall.x, wall.y);
+        }
 
         // Waits, a frame at a time, until the motor's stick points at the given spot, then taps and lets the bomb fly.
         public void ThrowAt(float x, float y)

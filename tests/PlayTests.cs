@@ -106,11 +106,7 @@ namespace Tests
         {
             var game = new Game();
             game.StartGame();
-            var holes = game.Holes();
-            var wall = new[] { new Vector2(0, -7), new Vector2(0, 7), new Vector2(-4.6f, 0), new Vector2(4.6f, 0) }
-                .First(p => holes.All(h => Vector2.Distance(p, new Vector2(h.X, h.Y)) > 2.5f));
-
-            game.ThrowAt(wall.x, wall.y);
+            game.ThrowAtWall();
 
             Assert.Equal(0, IngameController.Instance._motor.LifeCount);
             var screen = game.Run("wait 3", "screen");

@@ -1,5 +1,6 @@
 // Stand-in for the mobile ads plugin (GoogleMobileAds.Api): every load succeeds on a later frame; showing an
-// interstitial opens and closes it, showing a rewarded video opens, starts, rewards and closes it, one frame apart.
+// interstitial opens and closes it, showing a rewarded video opens, starts, rewards and closes it, one frame apart;
+// each shown ad prints one line on standard output.
 using System;
 using System.Collections.Generic;
 using Stubs.Services;
@@ -112,6 +113,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded || destroyed) return;
             loaded = false;
+            Console.WriteLine("Ad: interstitial");
             LaterFrames.Run(() => OnAdOpening?.Invoke(this, EventArgs.Empty));
             LaterFrames.Run(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 2);
         }
@@ -152,6 +154,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
+            Console.WriteLine("Ad: rewarded video");
             LaterFrames.Run(() => OnAdOpening?.Invoke(this, EventArgs.Empty), 1);
             LaterFrames.Run(() => OnAdStarted?.Invoke(this, EventArgs.Empty), 2);
             LaterFrames.Run(() => OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 }), 3);

@@ -91,11 +91,11 @@ namespace UnityEngine
                 t.SetParentRaw(parent);
                 t.position = pos.Value; t.rotation = rot.Value;
             }
-            else if (parent != null)
+            else
             {
                 Vector3 wp = src.transform.position, ws = src.transform.lossyScale; Quaternion wr = src.transform.rotation;
                 t.SetParentRaw(parent);
-                if (worldStays) { t.position = wp; t.rotation = wr; t.localScale = Vector3.Scale(ws, Inv(parent.lossyScale)); }
+                if (worldStays) { t.position = wp; t.rotation = wr; t.localScale = parent == null ? ws : Vector3.Scale(ws, Inv(parent.lossyScale)); }
             }
             Engine.Sync(root);
             return (Object)map[original];

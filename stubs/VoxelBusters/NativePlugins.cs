@@ -1,6 +1,7 @@
 // Stand-in for the native plugins add-on (VoxelBusters.NativePlugins, VoxelBusters.Utility): game services sign in,
 // keep reported scores and show a leaderboard (one line on standard output) that closes on a later frame;
-// notifications are kept until cancelled; rate-my-app counts the requests; the settings hold two leaderboard ids.
+// notifications are kept until cancelled; rate-my-app counts the requests and prints its prompt; the settings hold two
+// leaderboard ids.
 using System;
 using System.Collections.Generic;
 using Stubs.Services;
@@ -134,7 +135,13 @@ namespace VoxelBusters.NativePlugins
     {
         public int ReviewRequests { get; private set; }
 
-        public void AskForReviewNow() { ReviewRequests++; }
+        // Shows the prompt from the settings' texts as one line on standard output.
+        public void AskForReviewNow()
+        {
+            ReviewRequests++;
+            var settings = NPSettings.Utility.RateMyApp;
+            Console.WriteLine($"Review: {settings.Title} | {settings.Message} | {settings.RateItButtonText} | {settings.DontAskButtonText}");
+        }
     }
 
     public class Utility
