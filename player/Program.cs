@@ -230,7 +230,7 @@ namespace Player
             var image = t.GetComponent<Image>();
             if (image != null && image.enabled && image.sprite != null)
             {
-                parts.Add(" [" + image.sprite.name + "]");
+                parts.Add(" [" + (image.sprite.name == "" ? "picture" : image.sprite.name) + "]");
             }
 
             if (image != null && image.fillAmount < 1f)

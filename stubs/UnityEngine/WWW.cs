@@ -1,6 +1,6 @@
 // Stand-in for the engine's WWW download: http(s) through HttpClient (or, when STUB_WWW_ROOT is set, from the
-// file $STUB_WWW_ROOT/<host>/<path>), file:// from disk. The I/O runs on a task; the download counts as done
-// on a later frame, so a coroutine yielding it waits at least one frame.
+// file $STUB_WWW_ROOT/<host>/<path>), file:// from disk. Files are read at once and http runs on a task; the
+// download counts as done on a later frame, so a coroutine yielding it waits at least one frame.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -20,7 +20,7 @@ namespace UnityEngine
         {
             this.url = url;
             startFrame = Time.frameCount;
-            task = Task.Run(() => Fetch(url));
+            task = Fetch(url);
         }
 
         public string url { get; }
