@@ -121,21 +121,15 @@ namespace Player
         // NAME, or NAME N for the N-th visible one of that name.
         private void Click(string target)
         {
+            var found = FindClickable(target);
             var index = 1;
             var words = target.Split(' ');
-            if (words.Length > 1 && int.TryParse(words[^1], out var n))
+            if (found.Count == 0 && words.Length > 1 && int.TryParse(words[^1], out index))
             {
-                index = n;
-                target = string.Join(" ", words.Take(words.Length - 1));
+                found = FindClickable(string.Join(" ", words.Take(words.Length - 1)));
             }
 
-            var found = new List<GameObject>();
-            foreach (var root in EngineHost.Roots.ToArray())
-            {
-                FindClickable(root.transform, target, 1f, found);
-            }
-
-            if (found.Count < index)
+            if (index < 1 || found.Count < index)
             {
                 _out.WriteLine("Nothing visible to click named " + target);
                 return;
@@ -165,6 +159,17 @@ namespace Player
 
             EngineHost.SetInput(false, false, true);
             Frame();
+        }
+
+        private static List<GameObject> FindClickable(string name)
+        {
+            var found = new List<GameObject>();
+            foreach (var root in EngineHost.Roots.ToArray())
+            {
+                FindClickable(root.transform, name, 1f, found);
+            }
+
+            return found;
         }
 
         private static void FindClickable(Transform t, string name, float alpha, List<GameObject> found)
@@ -295,8 +300,8 @@ namespace Player
                 return;
             }
 
-            _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} [{1}] at ({2:0.00}, {3:0.00}) size ({4:0.00}, {5:0.00}) rot {6:0}",
-                t.name, t.gameObject.tag, t.position.x, t.position.y, size.x, size.y, t.eulerAngles.z));
+            _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} [{1}] {2} at ({3:0.00}, {4:0.00}) size ({5:0.00}, {6:0.00}) rot {7:0}",
+                t.name, t.gameObject.tag, renderer.sprite.name, t.position.x, t.position.y, size.x, size.y, t.eulerAngles.z));
         }
     }
 

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests
 {
-    public record Thing(string Name, string Tag, float X, float Y, float Width, float Height, float Rotation);
+    public record Thing(string Name, string Tag, string Sprite, float X, float Y, float Width, float Height, float Rotation);
 
     public class Game
     {
@@ -67,10 +67,10 @@ namespace Tests
         public List<Thing> World()
         {
             var things = new List<Thing>();
-            foreach (Match m in Regex.Matches(Run("world"), @"^(.+) \[(.*)\] at \((\S+), (\S+)\) size \((\S+), (\S+)\) rot (\S+)$", RegexOptions.Multiline))
+            foreach (Match m in Regex.Matches(Run("world"), @"^(.+) \[(.*)\] (\S*) at \((\S+), (\S+)\) size \((\S+), (\S+)\) rot (\S+)$", RegexOptions.Multiline))
             {
                 float F(int i) => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
-                things.Add(new Thing(m.Groups[1].Value, m.Groups[2].Value, F(3), F(4), F(5), F(6), F(7)));
+                things.Add(new Thing(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, F(4), F(5), F(6), F(7), F(8)));
             }
 
             return things;

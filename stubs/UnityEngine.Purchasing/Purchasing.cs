@@ -1,7 +1,7 @@
 // Stand-in for the engine's in-app purchasing add-on (UnityEngine.Purchasing): Initialize answers on a later
 // frame with the builder's products, priced from catalog.json beside the program (UnityEngine.Purchasing/catalog.json
-// under AppContext.BaseDirectory). Every purchase answers unpaid (OnPurchaseFailed) unless test code sets
-// StandardPurchasingModule.TestPaid.
+// under AppContext.BaseDirectory). Every purchase answers half a second later, unpaid (OnPurchaseFailed) unless
+// test code sets StandardPurchasingModule.TestPaid.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -224,7 +224,7 @@ namespace UnityEngine.Purchasing
                 }
                 product.receipt = new JObject { ["Store"] = "TestStore", ["TransactionID"] = "test-" + ++transactions }.ToString(Newtonsoft.Json.Formatting.None);
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
-            });
+            }, 30);
         }
 
         public T GetExtension<T>() where T : IStoreExtension { return this is T ext ? ext : default; }
