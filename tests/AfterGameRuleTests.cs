@@ -13,17 +13,6 @@ namespace Tests
 {
     public class AfterGameRuleTests
     {
-        private static string Lose(Game game, int holes = 0)
-        {
-            for (var i = 0; i < holes; i++)
-            {
-                game.ThrowAt(game.Holes()[0]);
-            }
-
-            game.ThrowAtWall();
-            return game.Run("wait 3", "screen");
-        }
-
         [Fact]
         public void TyingTheBestScoreNeitherSavesNorReportsIt()
         {
@@ -31,7 +20,7 @@ namespace Tests
             GameDataManager.Instance.userInfo.bestScore = 1;
             game.StartGame();
 
-            Assert.Contains("Best: Best: 1", Lose(game, 1));
+            Assert.Contains("Best: Best: 1", game.Lose(1));
             Assert.DoesNotContain("UserScore", FirebaseAnalytics.UserProperties.Keys);
             new Game(game.DataPath);
             Assert.Equal(0, GameDataManager.Instance.userInfo.bestScore);
@@ -45,7 +34,7 @@ namespace Tests
             var offered = new List<bool>();
             for (var i = 0; i < 4; i++)
             {
-                var screen = Lose(game);
+                var screen = game.Lose();
                 offered.Add(screen.Contains("ContinuePopup"));
                 game.Run("click Close", "wait 3", "click Retry", "wait 3");
             }
@@ -59,17 +48,17 @@ namespace Tests
             var game = new Game();
             AdManager.Instance.adListener.continueRewardCount = 1;
             game.StartGame();
-            Lose(game);
+            game.Lose();
             game.Run("click Retry", "wait 3");
-            Lose(game);
+            game.Lose();
             game.Run("click WatchAd", "wait 1");
-            Lose(game);
+            game.Lose();
 
             Assert.True(GameDataManager.Instance.adInfo.resetContinueTime > DateTime.Now);
             game.Run("click Retry", "wait 3");
-            Lose(game);
+            game.Lose();
             game.Run("click Retry", "wait 3");
-            Assert.DoesNotContain("ContinuePopup", Lose(game));
+            Assert.DoesNotContain("ContinuePopup", game.Lose());
         }
 
         [Fact]
@@ -80,7 +69,7 @@ namespace Tests
             game.StartGame();
             for (var i = 0; i < 3; i++)
             {
-                Lose(game);
+                game.Lose();
                 Assert.DoesNotContain("Ad: interstitial", game.Run("click Close", "wait 3", "click Retry", "wait 3"));
             }
         }
@@ -112,13 +101,13 @@ namespace Tests
             GameDataManager.Instance.adInfo.resetCoinTime = DateTime.Now.AddHours(1);
             game.StartGame();
 
-            var screen = Lose(game);
+            var screen = game.Lose();
             Assert.Contains("NewBombBanner (button)", screen);
             Assert.DoesNotContain("FreeCoinBanner", screen);
 
             userInfo.boomIdList = new List<int> { 0, 1, 2, 3, 4, 5, 6, 7 };
             game.Run("click Retry", "wait 3");
-            Lose(game);
+            game.Lose();
             screen = game.Run("click Close", "wait 3", "screen");
             Assert.DoesNotContain("NewBombBanner", screen);
             var buttons = (Transform)typeof(ResultSection).GetField("_bottomButtonsTrs", BindingFlags.Instance | BindingFlags.NonPublic)

@@ -14,18 +14,6 @@ namespace Tests
 {
     public class AfterGameTests
     {
-        // Plays one game: closes the given number of holes, then throws at a wall, and waits for what follows.
-        private static string Lose(Game game, int holes = 0)
-        {
-            for (var i = 0; i < holes; i++)
-            {
-                game.ThrowAt(game.Holes()[0]);
-            }
-
-            game.ThrowAtWall();
-            return game.Run("wait 3", "screen");
-        }
-
         [Fact]
         public void ResultShowsTheRunAndSavesIt()
         {
@@ -33,7 +21,7 @@ namespace Tests
             GameDataManager.Instance.userInfo.reviewCount = SdbInstance<CommonSetting>.Get().showReviewCount - 1;
             game.StartGame();
 
-            var screen = Lose(game, 3);
+            var screen = game.Lose(3);
 
             Assert.Contains("  Result", screen);
             Assert.Contains("Score: 3", screen);
@@ -64,19 +52,19 @@ namespace Tests
         {
             var game = new Game();
             game.StartGame();
-            Lose(game);
+            game.Lose();
 
             var retry = game.Run("click Retry", "wait 3", "screen");
             Assert.Contains("Stage: STAGE 1", retry);
             Assert.Contains("Score: 0", retry);
             Assert.DoesNotContain("Ad: interstitial", retry);
 
-            Lose(game);
+            game.Lose();
             Assert.DoesNotContain("Ad: interstitial", game.Run("click Close", "wait 3", "click Home", "wait 2"));
             Assert.Contains("  Start (button)", game.Run("screen"));
 
             game.Run("click Start", "wait 3");
-            Lose(game);
+            game.Lose();
             Assert.Contains("Ad: interstitial", game.Run("click Home", "wait 2"));
         }
 
@@ -85,11 +73,11 @@ namespace Tests
         {
             var game = new Game();
             game.StartGame();
-            Lose(game);
+            game.Lose();
             game.Run("click Retry", "wait 3");
             game.ThrowAt(game.Holes()[0]);
 
-            var screen = Lose(game);
+            var screen = game.Lose();
             Assert.Contains("ContinuePopup", screen);
             Assert.Contains("Timer fill", screen);
 
@@ -109,9 +97,9 @@ namespace Tests
         {
             var game = new Game();
             game.StartGame();
-            Lose(game);
+            game.Lose();
             game.Run("click Retry", "wait 3");
-            Lose(game);
+            game.Lose();
 
             var screen = game.Run(decline, "wait 3", "screen");
 
@@ -152,7 +140,7 @@ namespace Tests
         {
             var game = new Game();
             game.StartGame();
-            Lose(game);
+            game.Lose();
 
             var screen = game.Run("click FreeCoinBanner", "wait 2", "screen");
 

@@ -87,6 +87,18 @@ namespace Tests
 
         public void ThrowAt(Thing thing) => ThrowAt(thing.X, thing.Y);
 
+        // Plays on: closes the given number of holes, then throws at a wall, and prints what follows.
+        public string Lose(int holes = 0)
+        {
+            for (var i = 0; i < holes; i++)
+            {
+                ThrowAt(Holes()[0]);
+            }
+
+            ThrowAtWall();
+            return Run("wait 3", "screen");
+        }
+
         // Throws the bomb at a stretch of wall away from every hole.
         public void ThrowAtWall()
         {

@@ -12,21 +12,13 @@ namespace UnityEngine
         public string stringParameter;
         public float floatParameter;
         public int intParameter;
-        public Object objectReferenceParameter;
-        public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
     }
 
     public sealed class AnimationClip : Object
     {
         [NonSerialized] readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public bool isLooping => false;
-        public AnimationEvent[] events
-        {
-            get => m_Events.ToArray();
-            set { m_Events.Clear(); if (value != null) m_Events.AddRange(value); m_Events.Sort((a, b) => a.time.CompareTo(b.time)); }
-        }
+        public AnimationEvent[] events => m_Events.ToArray();
         public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); m_Events.Sort((a, b) => a.time.CompareTo(b.time)); }
         internal List<AnimationEvent> list => m_Events;
     }
@@ -38,25 +30,18 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int hash;
         internal float len, norm;
         public float length => len;
         public float normalizedTime => norm;
-        public int shortNameHash => hash;
-        public int fullPathHash => hash;
-        public bool IsName(string name) => Animator.StringToHash(name) == hash;
     }
 
     public class Animator : Behaviour
     {
         [NonSerialized] AnimationClip m_Clip;
-        [NonSerialized] string m_State;
         [NonSerialized] float m_Time;
         [NonSerialized] int m_NextEvent;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-
-        public static int StringToHash(string name) => name == null ? 0 : name.GetHashCode();
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
@@ -66,7 +51,7 @@ namespace UnityEngine
             foreach (var c in runtimeAnimatorController?.animationClips ?? new AnimationClip[0]) if (c != null && c.name == stateName) { clip = c; break; }
             if (clip == null) { Debug.LogWarning("Animator.Play: state not found: " + stateName); return; }
             if (clip == m_Clip && float.IsNegativeInfinity(normalizedTime)) return;
-            m_Clip = clip; m_State = stateName;
+            m_Clip = clip;
             m_Time = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime * clip.length;
             m_NextEvent = 0;
             while (m_NextEvent < clip.list.Count && clip.list[m_NextEvent].time < m_Time) m_NextEvent++;
@@ -74,7 +59,6 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo
         {
-            hash = StringToHash(m_State),
             len = m_Clip?.length ?? 1f,
             norm = m_Clip == null || m_Clip.length <= 0 ? 0 : m_Time / m_Clip.length
         };
@@ -109,11 +93,11 @@ namespace UnityEngine
                 {
                     var t = ps[0].ParameterType;
                     args = new[] { t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter
-                        : t == typeof(AnimationEvent) ? e : typeof(Object).IsAssignableFrom(t) ? e.objectReferenceParameter : (object)null };
+                        : t == typeof(AnimationEvent) ? e : (object)null };
                 }
                 Reflect.Call(m, c, args);
             }
-            if (!found && e.messageOptions == SendMessageOptions.RequireReceiver)
+            if (!found)
                 Debug.LogError("AnimationEvent '" + e.functionName + "' on '" + name + "' has no receiver!");
         }
     }

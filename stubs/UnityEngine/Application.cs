@@ -1,33 +1,22 @@
 // Stand-in for the engine's Application, Screen and Random: Android platform, English, settable product name
-// and version, data folder from STUB_PERSISTENT_DATA_PATH, a 1080 x 1920 screen, a seeded generator.
+// and version, data folder from STUB_PERSISTENT_DATA_PATH, a 1080 x 1920 screen, an own seeded generator.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
-    }
+    public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
     {
         static string dataPath;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
-        public static bool isPlaying => true;
         public static string productName { get; set; } = "Game";
         public static string version { get; set; } = "1.0";
-        public static string identifier { get; set; } = "com.example.game";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static string persistentDataPath
         {
@@ -51,21 +40,14 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static float dpi => 420f;
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        public static int sleepTimeout { get; set; }
     }
 
     public static class Random
     {
-        static System.Random rng = new System.Random(12345);
+        static System.Random rng = new System.Random();
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static float value => (float)rng.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static Vector2 insideUnitCircle
-        {
-            get { double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); }
-        }
     }
 }

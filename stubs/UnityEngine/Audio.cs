@@ -13,10 +13,8 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float time { get => m_Time; set => m_Time = value; }
         public bool isPlaying => m_Playing && !m_Paused;
-        // The last one-shot clips played (most recent last), for the player's and tests' inspection.
+        // Every one-shot clip played (most recent last), for the player's and tests' inspection.
         public IReadOnlyList<AudioClip> recentOneShots => oneShots;
         public AudioClip lastOneShot => oneShots.Count > 0 ? oneShots[oneShots.Count - 1] : null;
 
@@ -25,12 +23,7 @@ namespace UnityEngine
         public void Pause() { if (m_Playing) m_Paused = true; }
         public void UnPause() => m_Paused = false;
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null) return;
-            oneShots.Add(clip);
-            if (oneShots.Count > 16) oneShots.RemoveAt(0);
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShots.Add(clip); }
 
         internal void Advance(float dt)
         {
@@ -42,11 +35,5 @@ namespace UnityEngine
                 else if (!loop) { m_Playing = false; m_Time = 0; }
             }
         }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

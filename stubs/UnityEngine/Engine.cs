@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Timer> timers = new List<Timer>();
         static readonly List<(Object obj, float due)> pendingDestroy = new List<(Object, float)>();
-        internal static bool inEndOfFrame;
 
         internal static void Register(GameObject go) => all.Add(go);
         internal static int RootIndex(GameObject go) => all.Where(g => !g.destroyed && g.transform.parent is null).ToList().IndexOf(go);
@@ -124,7 +123,7 @@ namespace UnityEngine
                     if (c.stack.Count > 0) continue;
                     Finish(c);
                     // Coroutines waiting on this one resume at once, as in the engine.
-                    foreach (var waiter in coroutines.ToArray()) if (waiter.wait == c && !waiter.done && !inEndOfFrame) Step(waiter);
+                    foreach (var waiter in coroutines.ToArray()) if (waiter.wait == c && !waiter.done) Step(waiter);
                     return;
                 }
                 var y = top.Current;
@@ -136,20 +135,18 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine c, bool endOfFrame)
+        static bool Ready(Coroutine c)
         {
-            if (c.wait is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
             if (c.wait is Coroutine other) return other.done;
             if (c.wait is WaitForSeconds) return Time.frameCount > c.waitFrame && Time.time >= c.resumeAt - 1e-5f;
             return Time.frameCount > c.waitFrame;
         }
 
-        static void StepCoroutines(bool endOfFrame)
+        static void StepCoroutines()
         {
             foreach (var c in coroutines.ToArray())
             {
-                if (c.done || !Ready(c, endOfFrame)) continue;
+                if (c.done || !Ready(c)) continue;
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy) { Finish(c); continue; }
                 Step(c);
             }
@@ -233,16 +230,11 @@ namespace UnityEngine
                 StartIfNeeded(mb);
                 Send(mb, "Update");
             }
-            StepCoroutines(false);
+            StepCoroutines();
             RunTimers();
             foreach (var c in ActiveComponents().ToArray()) if (c is Animator a && a.enabled) a.Advance(Time.deltaTime);
             Physics2D.Step();
-            foreach (var mb in ActiveBehaviours())
-                if (mb.enabledCalled && mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) Send(mb, "LateUpdate");
             foreach (var c in ActiveComponents().ToArray()) if (c is AudioSource s) s.Advance(Time.deltaTime);
-            inEndOfFrame = true;
-            StepCoroutines(true);
-            inEndOfFrame = false;
             RunDestroys();
             Input.EndFrame();
         }

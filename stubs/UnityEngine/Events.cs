@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -16,10 +15,8 @@ namespace UnityEngine.Events
         internal List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
+        // Host extra: a listener as the editor stores it (target object and method name), copied by Instantiate.
         public void AddPersistentListener(Object target, string methodName) => persistent.Add(new KeyValuePair<Object, string>(target, methodName));
-        public int GetPersistentEventCount() => persistent.Count;
-        public string GetPersistentMethodName(int index) => persistent[index].Value;
-        public Object GetPersistentTarget(int index) => persistent[index].Key;
         public void RemoveAllListeners() => runtime.Clear();
 
         protected void AddDelegate(Delegate d) { if (d != null) runtime.Add(d); }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's GameObject: name, tag, layer, active state, components, messages.
+// Stand-in for the engine's GameObject: name, tag, active state, components, messages.
 using System;
 using System.Collections.Generic;
 
@@ -12,9 +12,7 @@ namespace UnityEngine
         [NonSerialized] internal Transform m_Transform;
         [NonSerialized] internal bool m_Active = true;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -36,10 +34,8 @@ namespace UnityEngine
         }
 
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => !destroyed && m_Active && (m_Transform.parent is null || m_Transform.parent.gameObject.activeInHierarchy);
-        [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
         public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
@@ -66,14 +62,6 @@ namespace UnityEngine
             foreach (var c in components) if (c is T t && !c.destroyed) return t;
             return default;
         }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
         public T[] GetComponents<T>()
         {
@@ -104,7 +92,7 @@ namespace UnityEngine
             foreach (var child in go.m_Transform.children) Collect(child.gameObject, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (var t = m_Transform; t != null; t = t.parent)
                 if (t.gameObject.activeInHierarchy) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
@@ -113,7 +101,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;

@@ -13,12 +13,8 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-    }
+    // Finished at once (nothing is ever unloaded).
+    public class AsyncOperation : YieldInstruction { }
 
     public static class Resources
     {
@@ -30,7 +26,6 @@ namespace UnityEngine
         internal static void ClearCache() => cache.Clear();
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {
@@ -48,9 +43,9 @@ namespace UnityEngine
             return null;
         }
 
+        // The folder's own files (not subfolders), in name order.
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static Object[] LoadAll(string path, Type type)
+        static Object[] LoadAll(string path, Type type)
         {
             string dir = Path.Combine(Root, path.Trim('/'));
             if (!Directory.Exists(dir)) { var one = Load(path, type); return one == null ? new Object[0] : new[] { one }; }
@@ -58,7 +53,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object asset) { }
 
         static Object LoadFile(string file, Type type)
         {

@@ -105,7 +105,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, false) { tag = src.tag };
             go.m_Active = src.m_Active;
             map[src] = go;
             Engine.Register(go);

@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public bool isDone => task.IsCompleted && Time.frameCount > startFrame;
         public override bool keepWaiting => !isDone;
-        public float progress => isDone ? 1f : 0f;
 
         public string error
         {
