@@ -115,7 +115,7 @@ namespace Tests
             for (var frame = 0; frame < 600; frame++)
             {
                 var stick = World().First(t => t.Name == "StickSprite");
-                if (Math.Abs(((stick.Rotation - target) % 360 + 540) % 360 - 180) < 2)
+                if (Math.Abs(((stick.Rotation - target) % 360 + 540) % 360 - 180) < 3.5)
                 {
                     Run("tap", "wait 1");
                     return;

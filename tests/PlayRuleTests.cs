@@ -62,6 +62,22 @@ namespace Tests
             Assert.Equal(last, Call(WallStageController.Instance, "GetSuitableStage", last + 5));
         }
 
+        [Fact]
+        public void TheTotalsApplyEachTimeTheSettingsRepeatAndThenStay()
+        {
+            new Game();
+            var totals = SdbInstance<GameSetting>.Get().totalStageDifficultyInfos;
+            GlobalGameValue.ResetValues();
+
+            for (var i = 0; i <= totals.Length; i++)
+            {
+                Call(IngameController.Instance, "SetTotalMapDifficulty");
+            }
+
+            Assert.Equal(totals.Where(t => t.difficulyType == TotalStageDifficulyType.MotorSpeedAdd).Sum(t => t.value), GlobalGameValue.addMotorSpeedValue);
+            Assert.Equal(totals.Last(t => t.difficulyType == TotalStageDifficulyType.TargetScale).value, GlobalGameValue.targetScale);
+        }
+
         [Theory]
         [InlineData(4, 5)]
         [InlineData(12, 10)]

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using FENLEVIA.BoomThrow.Skin;
 using FENLEVIA;
 using FENLEVIA.BoomThrow.Data;
 using FENLEVIA.BoomThrow.Ingame;
@@ -55,6 +57,19 @@ namespace Tests
             Assert.Contains("Score: 2", screen);
             Assert.Contains("Stage: STAGE 2", screen);
             Assert.Equal(SdbInstance<GameSetting>.Get().difficultySettings[1].holeIds.Length, game.Holes().Count);
+
+            for (var i = SdbInstance<GameSetting>.Get().difficultySettings[1].holeIds.Length; i > 0; i--)
+            {
+                game.ThrowAt(game.Holes()[0]);
+            }
+
+            game.Run("wait 1");
+            Assert.Contains("Stage: STAGE 3", game.Run("screen"));
+            var setting = SdbInstance<GameSetting>.Get();
+            var speed = setting.speedSettings[setting.difficultySettings[2].speedId].speed;
+            Assert.InRange(IngameController.Instance._motor.GetComponent<MotorRotator>().CurrRotatePower, speed.x, speed.y);
+            Assert.Equal(setting.skinChangeRoomInterval == 2 ? 1 : 0,
+                typeof(SkinManager).GetField("_currSkinIdx", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SkinManager.Instance));
         }
 
         [Fact]
