@@ -13,33 +13,51 @@ namespace Tests
     {
         private static NewCrossPromotionManager Promotion => NewCrossPromotion.Pattern.Singleton<NewCrossPromotionManager>.Instance;
 
-        [Fact]
-        public void PromoteListSectionsSkipTheAppItself()
-        {
-            new Game();
-            var apps = (Dictionary<CrossPromoType, List<string>>)typeof(NewCrossPromotionManager)
-                .GetField("_crossAppDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Promotion);
+        private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "cross-promotion");
 
-            Assert.Equal(new[] { "PuzzlePop" }, apps[CrossPromoType.inter]);
-            Assert.Equal(new[] { "RocketRun" }, apps[CrossPromoType.video]);
-            Assert.Empty(apps[CrossPromoType.banner]);
+        // A copy of the storage's files, which a test may change and then serve.
+        private static string CopyStorage()
+        {
+            var copy = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            foreach (var file in Directory.GetFiles(Root, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(copy, Path.GetRelativePath(Root, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+
+            return copy;
+        }
+
+        [Fact]
+        public void PromoteListSectionsSkipTheAppItselfAndLinesOfNoKnownSection()
+        {
+            var copy = CopyStorage();
+            File.WriteAllText(Path.Combine(copy, "s3.amazonaws.com/new-example-crosspromotion-us/app_list/Game/promote_list.txt"),
+                "Stray\r\n-video\r\nRocketRun\r\nRocket-Run\r\n-inter\r\nGame\r\nPuzzlePop\r\n-banner_big\r\nBigApp\r\n");
+            try
+            {
+                Environment.SetEnvironmentVariable("STUB_WWW_ROOT", copy);
+                new Game();
+                var apps = (Dictionary<CrossPromoType, List<string>>)typeof(NewCrossPromotionManager)
+                    .GetField("_crossAppDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Promotion);
+
+                Assert.Equal(new[] { "PuzzlePop" }, apps[CrossPromoType.inter]);
+                Assert.Equal(new[] { "RocketRun", "Rocket-Run" }, apps[CrossPromoType.video]);
+                Assert.Empty(apps[CrossPromoType.banner]);
+                Assert.Empty(apps[CrossPromoType.banner_icon]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STUB_WWW_ROOT", Root);
+            }
         }
 
         [Fact]
         public void AFailedDownloadLeavesItsModelIncompleteAndTheGameRunsOn()
         {
-            var root = Path.Combine(AppContext.BaseDirectory, "cross-promotion");
-            var copy = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-            foreach (var file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(copy, Path.GetRelativePath(root, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                if (!file.Contains("inter") || !file.EndsWith("app_link.txt"))
-                {
-                    File.Copy(file, target);
-                }
-            }
-
+            var copy = CopyStorage();
+            File.Delete(Path.Combine(copy, "s3.amazonaws.com/new-example-crosspromotion-us/res/inter/PuzzlePop/app_link.txt"));
             try
             {
                 Environment.SetEnvironmentVariable("STUB_WWW_ROOT", copy);
@@ -52,7 +70,7 @@ namespace Tests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("STUB_WWW_ROOT", root);
+                Environment.SetEnvironmentVariable("STUB_WWW_ROOT", Root);
             }
         }
 

@@ -70,6 +70,7 @@ namespace GarmeRen
 
         private BannerModel downDoneBannerModel;
         private IntersitialModel downDoneIntersitialModel;
+        private bool isCanceledInter;
 
         public Action<List<BannerIconModel>> OnDownalodDoneBannerIconAction;
 
@@ -134,7 +135,7 @@ namespace GarmeRen
             interDownloadDone = false;
             bannerDownloadDone = false;
 
-            StartCoroutine(DownloadBannerIcon());
+            yield return DownloadBannerIcon();
             yield return DownloadIntersitial();
             interDownloadDone = true;
 
@@ -150,6 +151,15 @@ namespace GarmeRen
                 {
                     SetNewIntersitial(crossIntersitial, isShowInterNow);
                 }
+            }
+
+            yield return DownloadBanner();
+            if (attachNow)
+            {
+                if (banner != null)
+                    SetNewBanner(banner);
+                else if (crossBanner != null)
+                    SetNewBanner(crossBanner);
             }
 
             bannerDownloadDone = true;
@@ -190,18 +200,19 @@ namespace GarmeRen
 
         public IEnumerator WaitforShowIntersitial()
         {
+            isCanceledInter = false;
             while (!interDownloadDone)
             {
                 yield return null;
             }
 
-            if (crossIntersitial != null)
+            if (crossIntersitial != null && !isCanceledInter)
                 crossIntersitial.ShowIntersitial();
         }
 
         public void CancelIntersitial()
         {
-            StopCoroutine(WaitforShowIntersitial());
+            isCanceledInter = true;
 
             if (crossIntersitial != null)
                 crossIntersitial.OnPressedCloseButton();
@@ -272,7 +283,7 @@ namespace GarmeRen
 
             if (curDownloadString != null)
             {
-                var strArr = curDownloadString.Split('\n');
+                var strArr = curDownloadString.Split(new[] {'\r', '\n'}, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < strArr.Length; i++)
                 {
                     if (strArr[i] == Application.productName) continue;
@@ -433,7 +444,7 @@ namespace GarmeRen
             WWW www = new WWW(downloadLink + GetTimeStamp());
             yield return www;
 
-            if (www.bytesDownloaded == 0)
+            if (www.bytesDownloaded == 0 || !string.IsNullOrEmpty(www.error))
             {
                 Debug.Log("Download Failed...");
                 yield break;
@@ -448,13 +459,13 @@ namespace GarmeRen
             WWW www = new WWW(downloadLink + GetTimeStamp());
             yield return www;
 
-            if (www.bytesDownloaded == 0)
+            if (www.bytesDownloaded == 0 || !string.IsNullOrEmpty(www.error))
             {
                 Debug.Log("Download Failed..., link: " + downloadLink);
                 yield break;
             }
 
-            Texture2D newTexture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT5, false, true);
+            Texture2D newTexture = new Texture2D(2, 2, TextureFormat.DXT5, false, true);
             newTexture.anisoLevel = 0;
             newTexture.filterMode = FilterMode.Bilinear;
             www.LoadImageIntoTexture(newTexture);

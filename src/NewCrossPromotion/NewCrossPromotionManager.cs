@@ -270,29 +270,26 @@ namespace NewCrossPromotion
            
             // The list has one entry per line; a header line such as "-inter" starts a section,
             // and the app lines after it belong to that section.
-            string[] list = promoText.Split('\n'); 
+            string[] list = promoText.Split(new[] {'\r', '\n'}, System.StringSplitOptions.RemoveEmptyEntries); 
             
             CrossPromoType curAddPromoType =  CrossPromoType.none;   
             
             for (int i = 0; i < list.Length; i++)
             {
                 
-                // Any line that contains a hyphen is treated as a header.
-                if (list[i].Contains("-"))
+                // Any line that starts with a hyphen is treated as a header.
+                if (list[i].StartsWith("-"))
                 {
                     // Substring(1) drops the leading character, so "-video" parses to
-                    // CrossPromoType.video. A parsed type with no key in _crossAppDic leaves the
-                    // current section unchanged.
-                    CrossPromoType promoEnum = (CrossPromoType)System.Enum.Parse(typeof(CrossPromoType), list[i].Substring(1)); 
-                    if (_crossAppDic.ContainsKey(promoEnum))
-                    {
-                        curAddPromoType = promoEnum;
-                    }
+                    // CrossPromoType.video. A header that names no type with a key in _crossAppDic
+                    // starts a section whose lines are skipped, as are lines before the first header.
+                    CrossPromoType promoEnum;
+                    curAddPromoType = System.Enum.TryParse(list[i].Substring(1), out promoEnum) && _crossAppDic.ContainsKey(promoEnum) ? promoEnum : CrossPromoType.none;
                     continue;
                 }
                 
                 
-                if (list[i] == appName)
+                if (list[i] == appName || !_crossAppDic.ContainsKey(curAddPromoType))
                 {
                     continue;
                 }
@@ -369,9 +366,9 @@ namespace NewCrossPromotion
             WWW www = new WWW(downloadUrl);
             yield return www;
 
-            // Zero downloaded bytes is the only failure test; the model then keeps no videoPath
-            // and the name and link fetches are skipped.
-            if (www.bytesDownloaded == 0)
+            // Zero downloaded bytes or an error (whose body is no video) is a failure; the model
+            // then keeps no videoPath and the name and link fetches are skipped.
+            if (www.bytesDownloaded == 0 || !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Download Fail.., link: " + downloadUrl);
                 yield break;
@@ -453,7 +450,7 @@ namespace NewCrossPromotion
             WWW www = new WWW(downloadUrl);
             yield return www;
             
-            if (www.bytesDownloaded == 0)
+            if (www.bytesDownloaded == 0 || !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Download Fail.., link: " + downloadUrl);
                 yield break;
@@ -530,7 +527,7 @@ namespace NewCrossPromotion
             WWW www = new WWW(downloadUrl + NewCrossPromotionUtil.GetTimeStamp());
             yield return www;
 
-            if (www.bytesDownloaded == 0)
+            if (www.bytesDownloaded == 0 || !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Download Fail.., link: " + downloadUrl);
                 yield break;
@@ -546,13 +543,13 @@ namespace NewCrossPromotion
             WWW www = new WWW(downloadUrl +  NewCrossPromotionUtil.GetTimeStamp());
             yield return www;
 
-            if (www.bytesDownloaded == 0)
+            if (www.bytesDownloaded == 0 || !string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Download Fail.., link: " + downloadUrl);
                 yield break;
             }
 
-            Texture2D texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT5, false, true);
+            Texture2D texture = new Texture2D(2, 2, TextureFormat.DXT5, false, true);
             texture.anisoLevel = 0;
             texture.filterMode = FilterMode.Bilinear;
             www.LoadImageIntoTexture(texture);

@@ -48,6 +48,7 @@ namespace NewCrossPromotion.Util
                 case SystemLanguage.English:
                     return string.Empty;
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
                     return "-ap-southeast-1";
                 default:
                     return string.Empty;
@@ -64,6 +65,7 @@ namespace NewCrossPromotion.Util
                     return "new-example-crosspromotion-jp/";
                 case SystemLanguage.English:
                     return "new-example-crosspromotion-us/";
+                case SystemLanguage.Chinese:
                 case SystemLanguage.ChineseSimplified:
                     return "new-example-crosspromotion-cn/";
                 default:
