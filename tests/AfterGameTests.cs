@@ -66,6 +66,9 @@ namespace Tests
             game.Run("click Start", "wait 3");
             game.Lose();
             Assert.Contains("Ad: interstitial", game.Run("click Home", "wait 2"));
+            var next = (GoogleMobileAds.Api.InterstitialAd)typeof(AdManager).GetField("_interstitial", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(AdManager.Instance);
+            Assert.True(next.IsLoaded());
         }
 
         [Fact]

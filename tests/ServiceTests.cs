@@ -50,6 +50,9 @@ namespace Tests
 
             game.Run("quit");
             Assert.Equal(days.Length, service.ScheduledNotifications.Count);
+
+            new Game(game.DataPath);
+            Assert.Empty(NPBinding.NotificationService.ScheduledNotifications);
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace Tests
             Assert.Contains("BestCombo: 0", screen);
             Assert.True(screen.Contains("CoinCount: 0"), screen);
             Assert.Contains("Music: Main", screen);
+            Assert.Equal(SdbInstance<AdMobSetting>.Get().appId[UnityEngine.RuntimePlatform.Android], GoogleMobileAds.Api.MobileAds.AppId);
         }
 
         [Fact]
@@ -39,6 +40,9 @@ namespace Tests
             Assert.Contains(3, data.userInfo.boomIdList);
             Assert.Equal(0, data.adInfo.currCoinRewardCount);
             Assert.Equal(DateTime.Now.Date, data.userInfo.lastCheckTime.Date);
+
+            new Game(game.DataPath);
+            Assert.Equal(0, GameDataManager.Instance.adInfo.currCoinRewardCount);
         }
     }
 }

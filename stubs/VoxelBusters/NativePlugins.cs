@@ -1,7 +1,7 @@
 // Stand-in for the native plugins add-on (VoxelBusters.NativePlugins, VoxelBusters.Utility): game services sign in,
 // keep reported scores and show a leaderboard (one line on standard output) that closes on a later frame;
-// notifications are kept until cancelled; rate-my-app counts the requests and prints its prompt; the settings hold two
-// leaderboard ids.
+// notifications are kept until cancelled, across restarts as on a device; rate-my-app counts the requests and
+// prints its prompt; the settings hold two leaderboard ids.
 using System;
 using System.Collections.Generic;
 using Stubs.Services;
@@ -29,7 +29,7 @@ namespace VoxelBusters.NativePlugins
         static NotificationService notificationService;
         static Utility utility;
 
-        static NPBinding() { EngineHost.OnReset += () => { gameServices = null; notificationService = null; utility = null; }; }
+        static NPBinding() { EngineHost.OnReset += () => { gameServices = null; utility = null; }; }
 
         public static GameServices GameServices { get { return gameServices ?? (gameServices = new GameServices()); } }
         public static NotificationService NotificationService { get { return notificationService ?? (notificationService = new NotificationService()); } }

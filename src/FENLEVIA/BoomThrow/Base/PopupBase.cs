@@ -28,7 +28,7 @@ namespace FENLEVIA.BoomThrow.Base
             transform.SetAsLastSibling();
             switch (popupShowType)
             {
-                case PopupShowType.Punch:
+                case PopupShowType.Common:
                     SetActiveCanvasGroup(true);
 
                     transform.localScale = Vector3.one;

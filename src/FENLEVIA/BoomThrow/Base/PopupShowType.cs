@@ -3,7 +3,6 @@ namespace FENLEVIA.BoomThrow.Base
     public enum PopupShowType
     {
         Common,
-        Punch,
         ScaleUp
     }
 }

@@ -47,6 +47,7 @@ namespace FENLEVIA.BoomThrow.Data
             {
                 adInfo.currCoinRewardCount = 0;
                 adInfo.currContinueRewardCount = 0;
+                adInfo.SaveData("currCoinRewardCount", "currContinueRewardCount");
                 SaveLastCheckTime();
             }
         }

@@ -46,7 +46,7 @@ namespace FENLEVIA.BoomThrow.Native
 		{
 			_admobSetting = SdbInstance<AdMobSetting>.Get ();
 
-			var appId = _admobSetting.appId[_runtimePlatform];
+			var appId = _admobSetting.appId[Application.platform];
 			MobileAds.Initialize (appId);
 		}
 
@@ -199,7 +199,7 @@ namespace FENLEVIA.BoomThrow.Native
 
 		public void RequestInterstitial ()
 		{
-			if (_interstitial != null && _interstitial.IsLoaded ())
+			if (isInterLoading || (_interstitial != null && _interstitial.IsLoaded ()))
 				return;
 
 			Debug.Log ("[QX] Intersitial REQUEST!!");
@@ -237,8 +237,9 @@ namespace FENLEVIA.BoomThrow.Native
 			Debug.Log ("[QX] INTER CLOSED!!");
 			isShowingInter = false;
 			
-			_interstitial.Destroy ();
-			_interstitial = null;
+			((InterstitialAd) sender).Destroy ();
+			if (sender == _interstitial)
+				_interstitial = null;
 		}
 
 		#endregion

@@ -21,9 +21,9 @@ namespace FENLEVIA.BoomThrow.Native
 
             NPBinding.NotificationService.RegisterNotificationTypes(NotificationType.Alert | NotificationType.Sound | NotificationType.Badge);
 
-            CancelAll();
-
             isInit = true;
+
+            CancelAll();
         }
 
         private CrossPlatformNotification CreateNotification(long _fireAfterSec,

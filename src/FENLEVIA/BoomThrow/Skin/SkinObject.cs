@@ -27,6 +27,11 @@ namespace FENLEVIA.BoomThrow.Skin
 
         private void Awake()
         {
+            if (isAdded)
+            {
+                return;
+            }
+
             isAdded = true;
             InitSkinObject();
             Singleton<SkinManager>.Instance.AddSkinObject(this);
@@ -34,6 +39,11 @@ namespace FENLEVIA.BoomThrow.Skin
 
         public void PreInit()
         {
+            if (isAdded)
+            {
+                return;
+            }
+
             isAdded = true;
             InitSkinObject();
             Singleton<SkinManager>.Instance.AddSkinObject(this);

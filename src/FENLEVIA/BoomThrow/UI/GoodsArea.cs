@@ -50,14 +50,15 @@ namespace FENLEVIA.BoomThrow.UI
         /// <summary>
         /// CountUp tweens the integer from its current value, so going from 100 to 40 counts down;
         /// while the tween runs, CurrGoodsCost holds an in-between value. OncePunchScale sets the
-        /// value at once.
+        /// value at once. A new change stops a count that is still running.
         /// </summary>
         public void ChangeGoodsValue(int newValue, GoodsChangeType changeType = GoodsChangeType.CountUp, float changeTime = 0.5f)
         {
+            this.DOKill();
             switch(changeType)
             {
                 case GoodsChangeType.CountUp:
-                    DOTween.To(() => CurrGoodsCost, (x) => CurrGoodsCost = x, newValue, changeTime);
+                    DOTween.To(() => CurrGoodsCost, (x) => CurrGoodsCost = x, newValue, changeTime).SetTarget(this);
                     break;
                 case GoodsChangeType.OncePunchScale:
                     CurrGoodsCost = newValue;
