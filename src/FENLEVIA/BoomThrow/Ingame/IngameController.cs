@@ -293,21 +293,21 @@ namespace FENLEVIA.BoomThrow.Ingame
                 _bonusController.ClearAllBonus();
                 CheckBonus(true);
 
-                float shakeSize = 800;
-                float shakeSize2 = 0.5f;
+                float uiShakeSize = 800;
+                float worldShakeSize = 0.5f;
                 foreach (var shaking in _shakingObjects)
                 {
                     shaking.DOComplete();
                     if (shaking.GetComponent<RectTransform>() != null)
                     {
-                        shaking.DOShakePosition(0.9f, new Vector2(shakeSize, shakeSize)).OnComplete(() =>
+                        shaking.DOShakePosition(0.9f, new Vector2(uiShakeSize, uiShakeSize)).OnComplete(() =>
                         {
                             shaking.localScale = Vector3.one;
                         });
                     }
                     else
                     {
-                        shaking.DOShakePosition(0.9f, new Vector2(shakeSize2, shakeSize2)).OnComplete(() =>
+                        shaking.DOShakePosition(0.9f, new Vector2(worldShakeSize, worldShakeSize)).OnComplete(() =>
                         {
                             shaking.localScale = Vector3.one;
                         });

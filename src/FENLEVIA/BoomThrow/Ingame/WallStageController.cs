@@ -117,8 +117,8 @@ namespace FENLEVIA.BoomThrow.Ingame
         /// </summary>
         private int GetSuitableStage(int stageIdx)
         {
-            int low = _diffcultySettings.Length - 1;
-            return (stageIdx >= low) ? low : stageIdx;
+            int maxIdx = _diffcultySettings.Length - 1;
+            return (stageIdx >= maxIdx) ? maxIdx : stageIdx;
         }
 
         /// <summary>모든 벽을 해체!!</summary>
@@ -174,11 +174,11 @@ namespace FENLEVIA.BoomThrow.Ingame
 
                     // 1. 가로+다. 2. 세로+좌, 3. 가로 + 하, 4. 세로 +우 인지 확인!!
                     // 먼저 가로, 세로 체크
-                    float firstHolePos = (direction == Direction.Up || direction == Direction.Down) ?
+                    float totalSize = (direction == Direction.Up || direction == Direction.Down) ?
                                             _totalSize.x : _totalSize.y;
                     // The walk starts at the side's upper end and moves down, matching the
                     // descending sort.
-                    float prevPos = firstHolePos / 2f;
+                    float prevPos = totalSize / 2f;
                     holeDataList.Clear();
                     float tempWidth = 0f;
 
@@ -200,7 +200,7 @@ namespace FENLEVIA.BoomThrow.Ingame
 
                     // Closes the walk with the gap from the last hole's lower end to the side's
                     // lower end, which is -half.
-                    tempWidth = prevPos - -(firstHolePos / 2f);
+                    tempWidth = prevPos - -(totalSize / 2f);
 
                     if (tempWidth > holeSize)
                     {
@@ -462,11 +462,11 @@ namespace FENLEVIA.BoomThrow.Ingame
         private Wall GetNextHoleWall(Wall startWall)
         {
             // Wraps around. For example, with 3 holes, closing index 2 gives index 0.
-            int nextHole = (_currWallHoleList.IndexOf(startWall) + 1);
-            if (nextHole == _currWallHoleList.Count)
-                nextHole = 0;
+            int nextHoleIdx = (_currWallHoleList.IndexOf(startWall) + 1);
+            if (nextHoleIdx == _currWallHoleList.Count)
+                nextHoleIdx = 0;
 
-            return _currWallHoleList[nextHole];
+            return _currWallHoleList[nextHoleIdx];
         }
 
         public bool IsLastHole()

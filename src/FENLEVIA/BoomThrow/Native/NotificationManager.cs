@@ -75,8 +75,8 @@ namespace FENLEVIA.BoomThrow.Native
             for (int i = 0; i < _diffNextDay.Length; i++)
             {
                 long _days = _diffNextDay[i];
-                long _hours = _days * 60 * 60 * 24;
-                var _notification = CreateNotification(_hours, eNotificationRepeatInterval.NONE);
+                long _seconds = _days * 60 * 60 * 24;
+                var _notification = CreateNotification(_seconds, eNotificationRepeatInterval.NONE);
                 NPBinding.NotificationService.ScheduleLocalNotification(_notification);
             }
         }

@@ -110,9 +110,9 @@ namespace FENLEVIA.BoomThrow.UI
         
         private void OnPressedSkinButton(int cellIdx)
         {
-            foreach (var VARIABLE in Data)
+            foreach (var model in Data)
             {
-                VARIABLE.isUsing = false;
+                model.isUsing = false;
             }
             
             Data[cellIdx + 1].isUsing = true;

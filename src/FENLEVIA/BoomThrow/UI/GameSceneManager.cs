@@ -31,10 +31,10 @@ namespace FENLEVIA.BoomThrow.UI
         {
             IsTransition = false;
             CurrSceneType = SceneType.None;
-            foreach (var VARIABLE in _sceneDictionary)
+            foreach (var item in _sceneDictionary)
             {
-                VARIABLE.Value.PreInit();
-                VARIABLE.Value.GetComponent<CanvasScaler>().matchWidthOrHeight = GameUtil.GetScaleMatch();
+                item.Value.PreInit();
+                item.Value.GetComponent<CanvasScaler>().matchWidthOrHeight = GameUtil.GetScaleMatch();
             }
             
             _saveBeforeScene = SceneType.None;

@@ -73,9 +73,9 @@ namespace FENLEVIA.BoomThrow.UI
             }
         }
 
-        public void OnChangedScoreText(int changeText)
+        public void OnChangedScoreText(int newScore)
         {
-            _ingameSection.OnChangedScoreText(changeText);
+            _ingameSection.OnChangedScoreText(newScore);
         }
 
         public void OnChangedTitleText(int newStage)

@@ -24,9 +24,9 @@ namespace FENLEVIA.BoomThrow.UI
 		public void PreInit()
 		{
 			_currShowBannerTypes = new List<ResultBannerType>();
-			foreach (var VARIABLE in _resultbannerDic)
+			foreach (var item in _resultbannerDic)
 			{
-				VARIABLE.Value.PreInit();
+				item.Value.PreInit();
 			}
 			isShowAdFree = isFirstAdFree;
 		}
@@ -35,13 +35,13 @@ namespace FENLEVIA.BoomThrow.UI
 		{
 			var coinBannerNum = 0;
 			_currShowBannerTypes.Clear();
-			foreach (var VARIABLE in _resultbannerDic)
+			foreach (var item in _resultbannerDic)
 			{
-				if (VARIABLE.Value.IsCanShow())
+				if (item.Value.IsCanShow())
 				{
-					if (VARIABLE.Key == ResultBannerType.AdFreeCoin || VARIABLE.Key == ResultBannerType.MpFreeCoin)
+					if (item.Key == ResultBannerType.AdFreeCoin || item.Key == ResultBannerType.MpFreeCoin)
 						coinBannerNum ++;
-					_currShowBannerTypes.Add(VARIABLE.Key);
+					_currShowBannerTypes.Add(item.Key);
 				}
 			}
 
