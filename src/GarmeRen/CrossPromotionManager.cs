@@ -552,8 +552,7 @@ namespace GarmeRen
 
         private string GetTimeStamp()
         {
-            string timeStamp = "?t=" + (int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-            return timeStamp;
+            return "?t=" + (int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace FENLEVIA.Util
         {
             // Returns 1 for aspect ratios of 9:16 or wider. For example, 1080x1920 gives exactly
             // 0.5625, so 1; 1125x2436 gives about 0.46, so 0.
-            return ((float)Screen.width / (float)Screen.height >= 0.5625) ? 1.0f : 0.0f;
+            return ((float)Screen.width / Screen.height >= 0.5625) ? 1.0f : 0.0f;
         }
 
         public static T ES2Load<T>(string identifier, T defualtT)

@@ -137,9 +137,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             if (_showBonusTypesQueue.Count == 0) return null;
 
             var type = _showBonusTypesQueue.Dequeue();
-            Bonus result = _bonusObjectPoolsDic[type].Pop();
-
-            return result;
+            return _bonusObjectPoolsDic[type].Pop();
         }
 
         public void PushBonus(BonusType bonusType, Bonus bonus)

@@ -220,7 +220,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             }
             else
             {
-                _rotator.SetRandomRange(new Vector2(forceSpeed + 0, forceSpeed + 0));
+                _rotator.SetRandomRange(new Vector2(forceSpeed, forceSpeed));
             }
 
             _rotator.ApplyRandomRange();
@@ -241,8 +241,6 @@ namespace FENLEVIA.BoomThrow.Ingame
             {
                 _motorUsingSkinId = _userInfo.boomUsingId;
             }
-
-            var comboCount = Singleton<ComboController>.Instance.ComboCount;
 
             var boom = Singleton<BoomFactory>.Instance.GetBoom(_motorUsingSkinId);
             boom.transform.SetParent(_boomParentTrs, false);
@@ -275,7 +273,6 @@ namespace FENLEVIA.BoomThrow.Ingame
             }
 
             var currRotation = _boomParentTrs.rotation.eulerAngles.z;
-            var z = _boomParentTrs.rotation.z;
             var currQuater = currRotation >= 330 || currRotation <= 30 || (currRotation >= 150 && currRotation <= 210);
 
             _curBoom.PlayThrow(_rotator.IsRight, _rotator.CurrRotatePower * 0.05f, currQuater);

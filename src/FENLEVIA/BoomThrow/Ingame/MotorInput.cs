@@ -41,7 +41,6 @@ namespace FENLEVIA.BoomThrow.Ingame
         {
             isCanThrow = false;
             BoomEventAction = null;
-            return;
         }
 
         #endregion

@@ -44,7 +44,7 @@ namespace FENLEVIA.BoomThrow.UI
 		
 		public void StartChangeScoreValue()
 		{
-			DOTween.To(() => ShowingScore, (n) => { ShowingScore = (int)n; }, _endShowScore, 0.2f).SetEase(Ease.OutQuart);
+			DOTween.To(() => ShowingScore, (n) => { ShowingScore = n; }, _endShowScore, 0.2f).SetEase(Ease.OutQuart);
 		}
 		
 		public void StartCoinAnimation()
