@@ -31,7 +31,7 @@ namespace FENLEVIA.BoomThrow.Effect
             foreach (var pair in _effectDictionary)
             {
                 _effectPoolDic.Add(pair.Key,
-                    new FENLEVIA.Util.ObjectPool<EffectBase>(pair.Value, pair.Value.name, transform, pair.Value.effectCount,
+                    new ObjectPool<EffectBase>(pair.Value, pair.Value.name, transform, pair.Value.effectCount,
                         pair.Value.effectCount));
             }
 

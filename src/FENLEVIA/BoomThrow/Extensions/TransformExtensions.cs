@@ -9,12 +9,12 @@ namespace FENLEVIA.BoomThrow.Extensions
             if (isLocal)
             {
                 trs.localPosition = Vector3.zero;
-                trs.localRotation = new Quaternion(0, 0, 0, 1);
+                trs.localRotation = Quaternion.identity;
             }
             else
             {
                 trs.position = Vector3.zero;
-                trs.rotation = new Quaternion(0, 0, 0, 1);
+                trs.rotation = Quaternion.identity;
             }
 
             trs.localScale = Vector3.one;

@@ -59,7 +59,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             _trailRenderer.gameObject.SetActive(false);
 
             _exceptionWall = null;
-            graphicTrs.rotation = new Quaternion(0f, 0f, 0f, 1f);
+            graphicTrs.rotation = Quaternion.identity;
             _boomSpriteRenderer.sprite = skinSprite;
             _boomSpriteGlowRenderer.sprite = skinSprite;
             graphicTrs.gameObject.SetActive(true);
@@ -181,7 +181,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             StopAllCoroutines();
             if (!Singleton<IngameController>.Instance.isPlayingGame)
             {
-                Util.Singleton<BoomFactory>.Instance.PushBoom(this);
+                Singleton<BoomFactory>.Instance.PushBoom(this);
                 return;
             }
             OnSucessZoneAction?.Invoke(this);
@@ -202,7 +202,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             StopAllCoroutines();
             if (isBoomDuringAnimation)
             {
-                Util.Singleton<BoomFactory>.Instance.PushBoom(this);
+                Singleton<BoomFactory>.Instance.PushBoom(this);
                 return;
             }
             OnWallAction?.Invoke(this);

@@ -79,7 +79,7 @@ namespace FENLEVIA.BoomThrow.Ingame
         private IEnumerator WaitForNextTarget(float waitTime)
         {
             _isEndedWait = false;
-            yield return new UnityEngine.WaitForSeconds(waitTime);
+            yield return new WaitForSeconds(waitTime);
             EndComboSystem();
             _isEndedWait = true;
         }
@@ -189,7 +189,7 @@ namespace FENLEVIA.BoomThrow.Ingame
             if (giveCoin == 0)
                 return;
             Singleton<GameDataManager>.Instance.userInfo.coin += giveCoin;
-            Singleton<GameDataManager>.Instance.userInfo.SaveData(new string[] {"coin"});
+            Singleton<GameDataManager>.Instance.userInfo.SaveData("coin");
             Singleton<IngameController>.Instance.currGetCoins += giveCoin;
             Singleton<PhraseController>.Instance.ShowPhrase(PhraseType.ComboReward, "+" + giveCoin.ToString(), delay);
         }
@@ -228,7 +228,7 @@ namespace FENLEVIA.BoomThrow.Ingame
 
         public void FireParticleWithCombo(Vector3 transformPosition)
         {
-            var effectManager = Util.Singleton<EffectManager>.Instance;
+            var effectManager = Singleton<EffectManager>.Instance;
             var combos = _gameSetting.effectCombos;
             var comboIndex = 0;
             for (var i = 0; i < combos.Length; i++)

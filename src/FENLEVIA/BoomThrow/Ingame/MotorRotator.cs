@@ -73,7 +73,7 @@ namespace FENLEVIA.BoomThrow.Ingame
 
         public void ResetRotate()
         {
-            rotateTrs.rotation = new Quaternion(0, 0, 0, 1);
+            rotateTrs.rotation = Quaternion.identity;
         }
 
         public void SetRandomRange(Vector2 rotateRange)

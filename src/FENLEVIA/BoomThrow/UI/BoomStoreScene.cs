@@ -17,7 +17,7 @@ namespace FENLEVIA.BoomThrow.UI
 
         public override IEnumerator ShowWill()
         {
-            Singleton<CommonTopbar>.Instance.ShowGoodType(false, default(GoodsType));
+            Singleton<CommonTopbar>.Instance.ShowGoodType(false, GoodsType.Coin);
             Singleton<AdManager>.Instance.ShowBanner(true, 0);
             
             if (GlobalValue.isImmediatelyGetBoom)

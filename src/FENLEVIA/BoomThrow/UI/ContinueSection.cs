@@ -24,7 +24,7 @@ namespace FENLEVIA.BoomThrow.UI
 
         public override IEnumerator ShowSection()
         {
-            Singleton<global::FENLEVIA.BoomThrow.UI.CommonTopbar>.Instance.ShowGoodType(false, default(GoodsType));
+            Singleton<CommonTopbar>.Instance.ShowGoodType(false, GoodsType.Coin);
 
             _currTime = _continueAvailableTime;
             _countFillImage.fillAmount = 1;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FENLEVIA.BoomThrow.Base;
+using FENLEVIA.BoomThrow.Ingame;
 using UnityEngine;
 using FENLEVIA.Util;
 using UnityEngine.UI;
@@ -72,7 +73,7 @@ namespace FENLEVIA.BoomThrow.UI
 
             if (newSceneType == SceneType.Store)
             {
-                Singleton<global::FENLEVIA.BoomThrow.Ingame.IngameController>.Instance.HideForTitle();
+                Singleton<IngameController>.Instance.HideForTitle();
             }
 
             if (stackBeforeScene)

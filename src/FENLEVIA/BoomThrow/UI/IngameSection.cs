@@ -15,7 +15,7 @@ namespace FENLEVIA.BoomThrow.UI
         
         public override IEnumerator ShowSection()
         {
-            Singleton<global::FENLEVIA.BoomThrow.UI.CommonTopbar>.Instance.HideAll(false);
+            Singleton<CommonTopbar>.Instance.HideAll(false);
             _scoreTextMesh.text = "0";
             _titleText.text = "STAGE 1";
             

@@ -50,7 +50,7 @@ namespace FENLEVIA.BoomThrow.UI
             GlobalValue.isGoResult = false;
             
             Singleton<SoundManager>.Instance.PauseBGM();
-            Singleton<CommonTopbar>.Instance.ShowGoodType(false, new GoodsType[1]);
+            Singleton<CommonTopbar>.Instance.ShowGoodType(false, GoodsType.Coin);
             
             _currTotalBannerHeight = 0;
             _currTotalBannerHeight = _resultBannerArea.InitResultBannerArea();

@@ -24,7 +24,7 @@ namespace FENLEVIA.BoomThrow.UI
 
         public override IEnumerator ShowWill()
         {
-            Singleton<CommonTopbar>.Instance.ShowGoodType(false, new GoodsType[1]);
+            Singleton<CommonTopbar>.Instance.ShowGoodType(false, GoodsType.Coin);
             Singleton<AdManager>.Instance.ShowBanner(true, 0f);
             Singleton<AdManager>.Instance.RequestRewardedVideo();
             

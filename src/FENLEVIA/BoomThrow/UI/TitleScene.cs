@@ -35,7 +35,7 @@ namespace FENLEVIA.BoomThrow.UI
         
         public override IEnumerator ShowWill()
         {
-            Singleton<CommonTopbar>.Instance.ShowGoodType(false, new GoodsType[1]);
+            Singleton<CommonTopbar>.Instance.ShowGoodType(false, GoodsType.Coin);
 
             var userInfo = Singleton<GameDataManager>.Instance.userInfo;
 
@@ -85,7 +85,7 @@ namespace FENLEVIA.BoomThrow.UI
             // rotation are reset by hand to identity.
             _logoAnimator.enabled = false;
             _logoAnimator.transform.localScale = Vector3.one;
-            _logoAnimator.transform.rotation = new Quaternion(0f, 0f, 0f, 1f);
+            _logoAnimator.transform.rotation = Quaternion.identity;
 
             // The tween is killed before the reset so the running loop cannot overwrite the reset
             // scale.
